@@ -1,0 +1,7 @@
+namespace Ixtetor.Galralin.Reporting
+{
+    public interface IGalralinReportNormalizer
+    {
+        string NormalizeName(string name);
+    }
+}
