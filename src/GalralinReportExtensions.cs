@@ -33,7 +33,7 @@ namespace Ixtetor.Galralin.Reporting
 
         public static string GetIconOrDefault([NotNull]this IGalralinReport report)
         {
-            // Example: "fa-chart" becomes "fa fa-chart"; a null icon gives "th".
+            // Example: "fa-chart" becomes "chart"; a null icon gives "th".
             return report.Icon?.RemovePreFix("fa-", "fa fa-") ?? "th";
         }
 

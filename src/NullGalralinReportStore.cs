@@ -44,5 +44,18 @@ namespace Ixtetor.Galralin.Reporting
             // An empty page with a total count of zero.
             return Task.FromResult<(IReadOnlyList<GalralinReportInfo>, long)>((ImmutableList<GalralinReportInfo>.Empty,0));
         }
+
+        /// <summary>
+        /// Nothing is stored, so inserts and updates do nothing.
+        /// </summary>
+        public Task InsertAsync(string name, string reportProviderTypeName, string inputTypeName, string outputTypeName, string normalizedName, Stream stream, CancellationToken cancellationToken = default)
+        {
+            return Task.CompletedTask;
+        }
+
+        public Task UpdateAsync(string name, string reportProviderTypeName, string inputTypeName, string outputTypeName, string normalizedName, Stream stream, CancellationToken cancellationToken = default)
+        {
+            return Task.CompletedTask;
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Ixtetor.Galralin.Reporting.Reports
     {
     }
 
-    public abstract class GalralinReportProviderAdapterBase<TReportResult> : IGalralinReportProvider<TReportResult>
+    public abstract class GalralinReportProviderAdapterBase<TReportResult> : GalralinReportProviderAdapterBase, IGalralinReportProvider<TReportResult>
         where TReportResult : IReportResult
     {
         [NotNull]

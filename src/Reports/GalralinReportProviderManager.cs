@@ -60,6 +60,14 @@ namespace Ixtetor.Galralin.Reporting.Reports
             return await GetByReportProviderTypeAsync(providerType, input);
         }
 
+        /// <summary>
+        /// Resolves the provider by the result type, as GetByOutputTypeAsync does.
+        /// </summary>
+        public virtual async Task<TReportResult> GetAsync<TReportInput, TReportResult>(TReportInput input)
+        {
+            return (TReportResult)await GetByOutputTypeAsync(typeof(TReportResult), (IReportInput)input);
+        }
+
         public virtual async Task<IReportResult> GetByReportProviderTypeAsync(Type reportProviderType, IReportInput input)
         {
             var genericArgs = GalralinReportProviderHelper.GetArgTypes(reportProviderType);

@@ -3,6 +3,13 @@ using System.Threading.Tasks;
 namespace Ixtetor.Galralin.Reporting.Reports
 {
     /// <summary>
+    /// Marker that both generic provider interfaces extend.
+    /// </summary>
+    public interface IGalralinReportProvider
+    {
+    }
+
+    /// <summary>
     /// Variant for providers that need no input.
     /// </summary>
     public interface IGalralinReportProvider<TReportResult> : IGalralinReportProvider
