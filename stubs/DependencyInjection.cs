@@ -122,7 +122,7 @@ namespace Microsoft.Extensions.DependencyInjection
             GetRegistrationActions(services).Add(registrationAction);
         }
 
-        public static List<Action<IOnServiceRegistredContext>> GetRegistrationActions(this IServiceCollection services)
+        internal static List<Action<IOnServiceRegistredContext>> GetRegistrationActions(this IServiceCollection services)
         {
             return RegistrationActions.GetValue(services, _ => new List<Action<IOnServiceRegistredContext>>());
         }

@@ -46,7 +46,7 @@ namespace Ixtetor.Galralin.DynamicProxy
     /// Runs a Castle call through a GalralinInterceptor; a task-returning call completes only after
     /// the interceptor has, with the real result.
     /// </summary>
-    public class CastleGalralinInterceptorAdapter : IInterceptor
+    internal class CastleGalralinInterceptorAdapter : IInterceptor
     {
         private static readonly MethodInfo WaitForResultMethod = typeof(CastleGalralinInterceptorAdapter)
             .GetMethod(nameof(WaitForResultAsync), BindingFlags.NonPublic | BindingFlags.Static);
@@ -88,7 +88,7 @@ namespace Ixtetor.Galralin.DynamicProxy
         }
     }
 
-    public class CastleGalralinMethodInvocation : IGalralinMethodInvocation
+    internal class CastleGalralinMethodInvocation : IGalralinMethodInvocation
     {
         private readonly IInvocation _invocation;
 
