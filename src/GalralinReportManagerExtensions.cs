@@ -9,8 +9,8 @@ namespace Ixtetor.Galralin.Reporting
     public static class GalralinReportManagerExtensions
     {
         /// <summary>
-        /// Reads the whole report stream into memory; a missing stream yields null bytes rather
-        /// than an exception.
+        /// Reads the whole report stream into memory and disposes it; a missing stream yields null
+        /// bytes rather than an exception.
         /// </summary>
         public static async Task<(GalralinReportInfo, byte[])> GetAllBytesAsync([NotNull] this IGalralinReportManager manager, string name, CancellationToken cancellationToken = default)
         {
@@ -21,8 +21,11 @@ namespace Ixtetor.Galralin.Reporting
                 return (report, null);
             }
 
-            var bytes= await stream.GetAllBytesAsync(cancellationToken);
-            return (report, bytes);
+            using (stream)
+            {
+                var bytes= await stream.GetAllBytesAsync(cancellationToken);
+                return (report, bytes);
+            }
         }
 
         public static IReadOnlyList<GalralinReportGroup> GetGroups([NotNull] this IGalralinReportManager manager,  bool includeEmpty = false)

@@ -25,9 +25,11 @@ namespace Ixtetor.Galralin.Reporting.Tests
             await manager.UpdateAsync(report, Stream.Null);
             var (found, bytes) = await manager.GetAllBytesAsync("sales");
 
-            Assert.Equal(new[] { "SALES", "SALES", "SALES", "SALES" }, ((RecordingReportStore)services.GetRequiredService<IGalralinReportStore>()).Names);
+            var store = (RecordingReportStore)services.GetRequiredService<IGalralinReportStore>();
+            Assert.Equal(new[] { "SALES", "SALES", "SALES", "SALES" }, store.Names);
             Assert.Equal("SALES", found.Name);
             Assert.Equal(new byte[] { 1, 2, 3 }, bytes);
+            Assert.False(store.LastStream.CanRead);
             Assert.Equal(new[] { "Provider" }, await manager.GetPermissionsAsync("Provider"));
             Assert.Equal("True", Assert.Single(manager.GetGroups(true)).Name);
             Assert.Equal(5, (await manager.GetListAsync(2, 3)).TotalCount);

@@ -96,6 +96,8 @@ namespace Ixtetor.Galralin.Reporting.Tests
     {
         public List<string> Names { get; } = new List<string>();
 
+        public MemoryStream LastStream { get; private set; }
+
         public Task<GalralinReportInfo> FindAsync(string normalizedName, CancellationToken cancellationToken = default)
         {
             Names.Add(normalizedName);
@@ -120,7 +122,8 @@ namespace Ixtetor.Galralin.Reporting.Tests
         public Task<(GalralinReportInfo Report, Stream Stream)> GetAsync(string normalizedName, CancellationToken cancellationToken = default)
         {
             Names.Add(normalizedName);
-            return Task.FromResult<(GalralinReportInfo, Stream)>((new GalralinReportInfo(normalizedName), new MemoryStream(new byte[] { 1, 2, 3 })));
+            LastStream = new MemoryStream(new byte[] { 1, 2, 3 });
+            return Task.FromResult<(GalralinReportInfo, Stream)>((new GalralinReportInfo(normalizedName), LastStream));
         }
 
         public Task InsertAsync(string name, string reportProviderTypeName, string inputTypeName, string outputTypeName, string normalizedName, Stream stream, CancellationToken cancellationToken = default)
