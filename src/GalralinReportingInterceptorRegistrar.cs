@@ -13,7 +13,7 @@ namespace Ixtetor.Galralin.Reporting
         {
             if (ShouldIntercept(context.ImplementationType))
             {
-                context.Interceptors.TryAdd<GalralinReportingInterceptorInterceptor>();
+                context.Interceptors.TryAdd<GalralinReportingInterceptor>();
             }
         }
 

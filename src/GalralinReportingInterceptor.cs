@@ -8,11 +8,11 @@ namespace Ixtetor.Galralin.Reporting
     /// <summary>
     /// Marks calls on report providers so code inside them sees IsReportProvider as true.
     /// </summary>
-    public class GalralinReportingInterceptorInterceptor : GalralinInterceptor, ITransientDependency
+    public class GalralinReportingInterceptor : GalralinInterceptor, ITransientDependency
     {
         private readonly IServiceScopeFactory _serviceScopeFactory;
 
-        public GalralinReportingInterceptorInterceptor(IServiceScopeFactory serviceScopeFactory)
+        public GalralinReportingInterceptor(IServiceScopeFactory serviceScopeFactory)
         {
             _serviceScopeFactory = serviceScopeFactory;
         }
