@@ -24,7 +24,7 @@ namespace Ixtetor.Galralin.Reporting
 
         public GalralinReportInfoCacheItem(GalralinReportInfo value)
         {
-            Value = value; ;
+            Value = value;
         }
 
         public static string CalculateCacheKey(string name)
