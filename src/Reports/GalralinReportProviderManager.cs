@@ -44,10 +44,7 @@ namespace Ixtetor.Galralin.Reporting.Reports
                 throw new ReportProviderNotFoundException(outputType);
             }
 
-            // Item1 is the provider's input type and Item2 its output type, as
-            // GetByReportProviderTypeAsync reads them.
-            var genericArgs = GalralinReportProviderHelper.GetArgTypes(providerType);
-            return genericArgs.Item1;
+            return GalralinReportProviderHelper.GetArgTypes(providerType).InputType;
         }
 
         public virtual async Task<IReportResult> GetByOutputTypeAsync(Type outputType, IReportInput input)
@@ -70,9 +67,7 @@ namespace Ixtetor.Galralin.Reporting.Reports
 
         public virtual async Task<IReportResult> GetByReportProviderTypeAsync(Type reportProviderType, IReportInput input)
         {
-            var genericArgs = GalralinReportProviderHelper.GetArgTypes(reportProviderType);
-            var inputType = genericArgs.Item1;
-            var outputType = genericArgs.Item2;
+            var (inputType, outputType) = GalralinReportProviderHelper.GetArgTypes(reportProviderType);
 
             return await GetByReportProviderTypeAsync(reportProviderType, inputType, outputType, input);
         }
